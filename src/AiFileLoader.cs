@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml.Serialization;
 
@@ -27,9 +28,6 @@ namespace HeliChain
             inputString = inputString.Substring(inputString.IndexOf("%%Note:") + 9);
             inputString = inputString.Substring(1, inputString.IndexOf("%%Trailer") - 4);
             inputString.Trim();
-            // Swaps '.' for ',' so float.Parse and TryParse read decimals under a comma-decimal
-            // culture; under a dot culture the numbers misparse.
-            inputString = inputString.Replace(".", ",");
             // Splitting on both CR and LF leaves empty entries between lines; TryParse sets those
             // to 0.
             string[] inputStringArray = inputString.Split("\r\n".ToCharArray());
@@ -43,8 +41,9 @@ namespace HeliChain
             for (int i = 1; i < inputStringArray.Length; i++)
             {
                 string[] xy = inputStringArray[i].Split(" ".ToCharArray());
-                float.TryParse(xy[0], out x);
-                float.TryParse(xy[1], out y);
+                // Decimals use '.' whatever the machine's culture.
+                float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
+                float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
                 xTotal += x;
                 yTotal += y;
                 // Fills from the end, reversing the point order of the file.
