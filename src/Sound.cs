@@ -162,8 +162,9 @@ namespace HeliChain
             {
                 int b = buffer[i];
                 int s = source[i];
-                Al.alDeleteBuffers(1, ref b);
+                // A buffer still attached to a source cannot be deleted, so the source goes first.
                 Al.alDeleteSources(1, ref s);
+                Al.alDeleteBuffers(1, ref b);
             }
             Alut.alutExit();
         }
