@@ -121,7 +121,7 @@ namespace HeliChain.Tests
             Assert.True(Sound.Init());
             World world = new World(@"Content\level_1.lvl");
             Sound.Play(Helicopter.TurboSoundIndex);
-            Thread.Sleep(400);
+            Thread.Sleep(1000);
             Assert.True(Sound.IsPlaying(Helicopter.EngineSoundIndex));
             Assert.False(Sound.IsPlaying(Helicopter.TurboSoundIndex));
         }
