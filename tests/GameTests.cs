@@ -16,7 +16,8 @@ namespace HeliChain.Tests
     /// <summary>The game in its window, as Game1.Run starts it; these need a display (xvfb-run).</summary>
     public class GameTests
     {
-        class TestGame : Game1
+        /// <summary>Disposing it ends the game as Run does after its loop.</summary>
+        class TestGame : Game1, IDisposable
         {
             public TestGame()
             {
@@ -30,7 +31,7 @@ namespace HeliChain.Tests
                 Update(ms);
             }
 
-            public void Stop()
+            void IDisposable.Dispose()
             {
                 UnloadContent();
                 Glfw.glfwTerminate();
@@ -57,8 +58,7 @@ namespace HeliChain.Tests
         [Fact]
         public void StartOpensTheWindowAndDrawsLevelOne()
         {
-            TestGame game = new TestGame();
-            try
+            using (TestGame game = new TestGame())
             {
                 Assert.Equal(1, Glfw.glfwGetWindowParam(Glfw.GLFW_OPENED));
                 Assert.Equal(3, Game1.textureCursor);
@@ -72,34 +72,24 @@ namespace HeliChain.Tests
                 Gl.glReadPixels(300, 600 - 200, 1, 1, Gl.GL_RGB, Gl.GL_UNSIGNED_BYTE, pixel);
                 Assert.Equal(new byte[] { 128, 128, 128 }, pixel);
             }
-            finally
-            {
-                game.Stop();
-            }
         }
 
         [Fact]
         public void HelicopterBelowTheWaterIsPutBackAtItsStart()
         {
-            TestGame game = new TestGame();
-            try
+            using (TestGame game = new TestGame())
             {
                 game.heli.body.Position = new Vector2(300, Game1.WaterLevel + 10);
                 game.Frame(16);
                 Assert.InRange(game.heli.body.Position.X, 215, 225);
                 Assert.InRange(game.heli.body.Position.Y, 385, 395);
             }
-            finally
-            {
-                game.Stop();
-            }
         }
 
         [Fact]
         public void WeightKeptInTheGoalForThreeSecondsLoadsTheNextLevelUntilTheLast()
         {
-            TestGame game = new TestGame();
-            try
+            using (TestGame game = new TestGame())
             {
                 Helicopter first = game.heli;
                 game.HoldWeightInGoal(29);
@@ -115,32 +105,30 @@ namespace HeliChain.Tests
                 Assert.Equal(650, Game1.WaterLevel);
                 Assert.Contains("Game is done", game.Get<string>("errorString"));
             }
-            finally
-            {
-                game.Stop();
-            }
         }
 
         [Fact]
         public void EntitiesOfUnknownTypeAreReportedAndTheRestLoads()
         {
-            TestGame game = new TestGame();
-            File.WriteAllText(Path.Combine("Content", "level_0.lvl"), "<LevelLoader><Entitys>"
+            string file = Path.Combine("Content", "level_0.lvl");
+            File.WriteAllText(file, "<LevelLoader><Entitys>"
                 + "<Entity><type>Heli</type><position><X>0</X><Y>0</Y></position></Entity>"
                 + "<Entity><type>Circle</type></Entity><Entity><type>Polygon</type></Entity>"
                 + "<Entity><type>Rect</type><mass>1</mass><rect><Width>10</Width><Height>10</Height></rect></Entity>"
                 + "</Entitys></LevelLoader>");
             try
             {
-                typeof(Game1).GetMethod("InitLevel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, new object[] { 0 });
-                Assert.Contains("Could not create entity: Circle", game.Get<string>("errorString"));
-                Assert.Contains("Could not create entity: Polygon", game.Get<string>("errorString"));
-                Assert.Equal(2, game.Get<List<Sprite>>("Sprites").Count);
+                using (TestGame game = new TestGame())
+                {
+                    typeof(Game1).GetMethod("InitLevel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, new object[] { 0 });
+                    Assert.Contains("Could not create entity: Circle", game.Get<string>("errorString"));
+                    Assert.Contains("Could not create entity: Polygon", game.Get<string>("errorString"));
+                    Assert.Equal(2, game.Get<List<Sprite>>("Sprites").Count);
+                }
             }
             finally
             {
-                File.Delete(Path.Combine("Content", "level_0.lvl"));
-                game.Stop();
+                File.Delete(file);
             }
         }
 
