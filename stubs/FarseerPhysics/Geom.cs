@@ -36,6 +36,7 @@ namespace FarseerGames.FarseerPhysics.Collisions
         Vertices worldVertices;
         Vector2 worldPosition;
         float worldRotation;
+        Vector2 min, max;
 
         internal Geom(Body body, Vertices vertices, float cellSize)
         {
@@ -54,33 +55,42 @@ namespace FarseerGames.FarseerPhysics.Collisions
             winding = area < 0 ? -1 : 1;
         }
 
-        /// <summary>The outline in world space, made anew whenever the body has moved.</summary>
+        /// <summary>The outline in world space.</summary>
         public Vertices WorldVertices
         {
             get
             {
-                if (worldVertices == null || worldPosition.X != Body.Position.X || worldPosition.Y != Body.Position.Y
-                    || worldRotation != Body.Rotation)
-                {
-                    worldVertices = new Vertices(new Vector2[0]);
-                    foreach (Vector2 v in localVertices)
-                        worldVertices.Add(Body.GetWorldPosition(v));
-                    worldPosition = Body.Position;
-                    worldRotation = Body.Rotation;
-                }
+                FollowBody();
                 return worldVertices;
             }
         }
 
+        /// <summary>The smallest box around the outline, in world space.</summary>
         internal void GetBounds(out Vector2 min, out Vector2 max)
         {
+            FollowBody();
+            min = this.min;
+            max = this.max;
+        }
+
+        /// <summary>Makes the world outline and its bounds anew whenever the body has moved.</summary>
+        void FollowBody()
+        {
+            if (worldVertices != null && worldPosition.X == Body.Position.X && worldPosition.Y == Body.Position.Y
+                && worldRotation == Body.Rotation)
+                return;
+            worldVertices = new Vertices(new Vector2[0]);
             min = new Vector2(float.MaxValue, float.MaxValue);
             max = new Vector2(float.MinValue, float.MinValue);
-            foreach (Vector2 v in WorldVertices)
+            foreach (Vector2 local in localVertices)
             {
+                Vector2 v = Body.GetWorldPosition(local);
+                worldVertices.Add(v);
                 min = new Vector2(Math.Min(min.X, v.X), Math.Min(min.Y, v.Y));
                 max = new Vector2(Math.Max(max.X, v.X), Math.Max(max.Y, v.Y));
             }
+            worldPosition = Body.Position;
+            worldRotation = Body.Rotation;
         }
 
         /// <summary>
