@@ -26,7 +26,7 @@ namespace FarseerGames.FarseerPhysics.Dynamics
         readonly Vector2 localAnchor1;
         readonly Vector2 localAnchor2;
         Vector2 r1, r2, bias;
-        float k11, k12, k22;
+        float k11, k12, k22, det;
 
         public RevoluteJoint(Body body1, Body body2, Vector2 anchor) : base(body1, body2)
         {
@@ -44,13 +44,13 @@ namespace FarseerGames.FarseerPhysics.Dynamics
             k11 = m + i1 * r1.Y * r1.Y + i2 * r2.Y * r2.Y;
             k12 = -i1 * r1.X * r1.Y - i2 * r2.X * r2.Y;
             k22 = m + i1 * r1.X * r1.X + i2 * r2.X * r2.X;
+            det = k11 * k22 - k12 * k12;
             bias = (Body2.Position + r2 - Body1.Position - r1) * PhysicsSimulator.BiasRate(dt);
         }
 
         internal override void Solve()
         {
             Vector2 dv = Body2.VelocityAt(r2) - Body1.VelocityAt(r1) + bias;
-            float det = k11 * k22 - k12 * k12;
             if (det == 0) return;
             Vector2 impulse = new Vector2(-(k22 * dv.X - k12 * dv.Y) / det, -(k11 * dv.Y - k12 * dv.X) / det);
             Body1.ApplyImpulse(impulse * -1, r1);
