@@ -18,7 +18,8 @@ namespace HeliChain
         public static PolygonShape Load(string filename)
         {
             TextReader reader = File.OpenText(filename);
-            string inputString = reader.ReadToEnd();
+            // CRLF line ends are read as LF, so the offsets below hold for either.
+            string inputString = reader.ReadToEnd().Replace("\r\n", "\n");
             reader.Close();
             // Reads the height from the bounding box line; 19 is the length of the searched
             // prefix, so the substring starts right after it.
@@ -28,17 +29,16 @@ namespace HeliChain
             inputString = inputString.Substring(inputString.IndexOf("%%Note:") + 9);
             inputString = inputString.Substring(1, inputString.IndexOf("%%Trailer") - 4);
             inputString.Trim();
-            // Splitting on both CR and LF leaves empty entries between lines; TryParse sets those
-            // to 0.
-            string[] inputStringArray = inputString.Split("\r\n".ToCharArray());
+            // The line break left at the start and blank lines give empty entries, which are dropped.
+            string[] inputStringArray = inputString.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             PolygonShape polygon;
-            polygon.vertices = new Vector2[inputStringArray.Length - 1];
+            polygon.vertices = new Vector2[inputStringArray.Length];
             polygon.center = Vector2.Zero;
             float x = 0;
             float y = 0;
             float xTotal = 0;
             float yTotal = 0;
-            for (int i = 1; i < inputStringArray.Length; i++)
+            for (int i = 0; i < inputStringArray.Length; i++)
             {
                 string[] xy = inputStringArray[i].Split(" ".ToCharArray());
                 // Decimals use '.' whatever the machine's culture.

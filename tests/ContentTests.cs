@@ -47,19 +47,23 @@ namespace HeliChain.Tests
             }
         }
 
-        /// <summary>The outline is read back to front, centred on the mean of its points, Y flipped.</summary>
+        /// <summary>
+        /// The outline is read back to front, centred on the mean of its points, Y flipped; the same
+        /// with CRLF line ends and a blank line among the points.
+        /// </summary>
         [Fact]
-        public void HullOutlineReadsDecimalsUnderAnyCulture()
+        public void HullOutlineReadsDecimalsUnderAnyCultureAndLineEnd()
         {
             string path = Path.GetTempFileName();
-            File.WriteAllText(path, "%!PS-Adobe-3.0\n%%BoundingBox: 0 0 300 150\n%%Note:\n%%\n"
-                + "0 0\n280 100.5\n280 0\n%\n%%Trailer\n");
+            string lf = "%!PS-Adobe-3.0\n%%BoundingBox: 0 0 300 150\n%%Note:\n%%\n0 0\n280 100.5\n280 0\n%\n%%Trailer\n";
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             try
             {
-                foreach (string name in new[] { "en-US", "de-DE" })
+                foreach (string name in new[] { "en-US", "de-DE", "crlf" })
                 {
-                    Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+                    File.WriteAllText(path, name == "crlf" ? lf.Replace("100.5\n", "100.5\n\n").Replace("\n", "\r\n") : lf);
+                    if (name != "crlf")
+                        Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
                     PolygonShape hull = AiFileLoader.Load(path);
 
                     Assert.Equal(3, hull.vertices.Length);
