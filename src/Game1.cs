@@ -558,14 +558,15 @@ namespace HeliChain
             Gl.glGenTextures(texture.Length, texture);
             CreateTexture("bg_gl.bmp", PixelFormat.Format24bppRgb, Gl.GL_BGR, Gl.GL_RGB8, true);
 
-            CreateTexture("heli_body.png", PixelFormat.Format32bppArgb, Gl.GL_RGBA, Gl.GL_RGBA, false);            
-            CreateTexture("cloud.png", PixelFormat.Format32bppArgb, Gl.GL_RGBA, Gl.GL_RGBA, false);            
+            // 32-bit ARGB bitmaps lie in memory as B, G, R, A, as 24-bit ones lie as B, G, R.
+            CreateTexture("heli_body.png", PixelFormat.Format32bppArgb, Gl.GL_BGRA, Gl.GL_RGBA, false);            
+            CreateTexture("cloud.png", PixelFormat.Format32bppArgb, Gl.GL_BGRA, Gl.GL_RGBA, false);            
             
             int error_code = Gl.glGetError();
             if (error_code != Gl.GL_NO_ERROR)
             {
                 // error loading textures
-                errorString += " LoadTexture error " + Gl.glGetError();
+                errorString += " LoadTexture error " + error_code;
             }
             else
             {

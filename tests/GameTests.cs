@@ -67,10 +67,10 @@ namespace HeliChain.Tests
                 game.Frame(16);
                 game.Frame(16);
                 // The helicopter sits at the camera centre, (400, 200) from the top left; 100 to its
-                // left lies its grey hull texture.
+                // left lies its hull texture.
                 byte[] pixel = new byte[3];
                 Gl.glReadPixels(300, 600 - 200, 1, 1, Gl.GL_RGB, Gl.GL_UNSIGNED_BYTE, pixel);
-                Assert.Equal(new byte[] { 128, 128, 128 }, pixel);
+                Assert.Equal(new byte[] { 160, 128, 96 }, pixel);
             }
         }
 
