@@ -2,21 +2,17 @@ using System;
 
 namespace HeliChain
 {
-    /// <summary>
-    /// Values are not all distinct bits: ForAmountOfMilliSeconds (22) also contains the bits of 2
-    /// and 4, and 100 and 50 overlap others, so flag checks can match more than the name says.
-    /// </summary>
     [Flags]
     public enum GoalType
     {
         None = 0,
         WithinRect = 1,
-        NotWithinRect = 100,
+        NotWithinRect = 16,
         NotWithinRotationSpan = 2,
-        WithinRotationSpan = 50,
+        WithinRotationSpan = 32,
         BelowHeight = 4,
         AboveHeight = 8,
-        ForAmountOfMilliSeconds = 22
+        ForAmountOfMilliSeconds = 64
         
     }
 
@@ -48,7 +44,8 @@ namespace HeliChain
         {
             if ((goalType & GoalType.AboveHeight) == GoalType.AboveHeight)
             {
-                if (sprite.body.Position.Y <= AboveHeight)
+                // Y grows downward, so above the height is a smaller Y.
+                if (sprite.body.Position.Y >= AboveHeight)
                     return Fail();
             }
             if ((goalType & GoalType.WithinRect) == GoalType.WithinRect)

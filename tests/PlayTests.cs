@@ -98,7 +98,7 @@ namespace HeliChain.Tests
         }
 
         [Fact]
-        public void GoalNeedsTheSpriteInsideItsRectangleForTheWholeTime()
+        public void GoalNeedsTheSpriteInsideItsRectangleForTheWholeTimeOrAboveItsHeight()
         {
             PhysicEngine.Reset();
             Sprite sprite = new Sprite();
@@ -113,6 +113,12 @@ namespace HeliChain.Tests
             sprite.body.Position = new Vector2(0, 0);
             Assert.False(goal.Check(sprite, 2999));
             Assert.True(goal.Check(sprite, 1));
+
+            Goal above = new Goal(GoalType.AboveHeight);
+            above.AboveHeight = 300;
+            Assert.True(above.Check(sprite, 16));
+            sprite.body.Position = new Vector2(0, 400);
+            Assert.False(above.Check(sprite, 16));
         }
 
         [Fact]
