@@ -196,9 +196,14 @@ namespace HeliChain
             Glfw.glfwGetMousePos(out xx, out yy);
             xx -= (int)game1.CameraCenter.X;
             yy -= (int)game1.CameraCenter.Y;
-            // Adding pi/2 makes a cursor straight above the centre correspond to rotation 0.
+            // Adding pi/2 makes a cursor straight above the centre correspond to rotation 0; a
+            // cursor below and to the left then gives more than pi, which is wrapped like the body's.
             float HeliDirection = (float)Math.Atan2(yy, xx);
             HeliDirection += (float)(Math.PI / 2f);
+            if (HeliDirection > Math.PI)
+            {
+                HeliDirection -= (float)(Math.PI * 2f);
+            }
             float currentHeliDirection = body.Rotation;
             // Wraps the body rotation into [-pi, pi] so the difference does not make the craft
             // spin the long way round.

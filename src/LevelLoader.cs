@@ -67,16 +67,17 @@ namespace HeliChain
 
         public static LevelLoader Load(string filename)
         {            
-            Stream stream = File.OpenRead(filename);
-            XmlSerializer xs = new XmlSerializer(typeof(LevelLoader));
-            XmlReaderSettings settings = new XmlReaderSettings();
-            // DTDs are refused and no resolver is set, so a level file cannot pull in outside
-            // entities or files.
-            settings.DtdProcessing = DtdProcessing.Prohibit;
-            settings.XmlResolver = null;
-            // The stream is never closed here; it stays open until collected.
-            LevelLoader ll= (LevelLoader)xs.Deserialize(XmlReader.Create(stream, settings));
-            return ll;
+            using (Stream stream = File.OpenRead(filename))
+            {
+                XmlSerializer xs = new XmlSerializer(typeof(LevelLoader));
+                XmlReaderSettings settings = new XmlReaderSettings();
+                // DTDs are refused and no resolver is set, so a level file cannot pull in outside
+                // entities or files.
+                settings.DtdProcessing = DtdProcessing.Prohibit;
+                settings.XmlResolver = null;
+                LevelLoader ll= (LevelLoader)xs.Deserialize(XmlReader.Create(stream, settings));
+                return ll;
+            }
         }
 
         internal Sprite EntityFactory(Entity entity, Game1 game1, PhysicsSimulator physicsSimulator)

@@ -62,7 +62,8 @@ namespace HeliChain
             int frequency;
             int loop;
             // A slot is reserved first, so indexes match list positions even if loading fails; a
-            // failed slot keeps 0 and is still deleted on shutdown.
+            // failed slot keeps 0, or the buffer made before the failure, and is still deleted on
+            // shutdown.
             buffer.Add(0);
             source.Add(0);
             int index = buffer.Count - 1;
@@ -79,6 +80,7 @@ namespace HeliChain
             {
                 return -1;
             }
+            buffer[index] = temp;
             string validPath = Game1.GetValidPath(path);
             if (validPath == null) return -1;
 
@@ -119,7 +121,6 @@ namespace HeliChain
             {
                 return -1;
             }
-            buffer[index] = temp;
             source[index] = temp2;
             #endregion
             return index;
