@@ -196,17 +196,12 @@ namespace HeliChain
             Glfw.glfwGetMousePos(out xx, out yy);
             xx -= (int)game1.CameraCenter.X;
             yy -= (int)game1.CameraCenter.Y;
-            // Adding pi/2 makes a cursor straight above the centre correspond to rotation 0; a
-            // cursor below and to the left then gives more than pi, which is wrapped like the body's.
+            // Adding pi/2 makes a cursor straight above the centre correspond to rotation 0.
             float HeliDirection = (float)Math.Atan2(yy, xx);
             HeliDirection += (float)(Math.PI / 2f);
-            if (HeliDirection > Math.PI)
-            {
-                HeliDirection -= (float)(Math.PI * 2f);
-            }
             float currentHeliDirection = body.Rotation;
-            // Wraps the body rotation into [-pi, pi] so the difference does not make the craft
-            // spin the long way round.
+            // Wraps the body rotation into [-pi, pi], and then the difference, so the craft does
+            // not spin the long way round.
             while (currentHeliDirection > Math.PI)
             {
                 currentHeliDirection -= (float)(Math.PI * 2.0f);
@@ -215,7 +210,16 @@ namespace HeliChain
             {
                 currentHeliDirection += (float)(Math.PI * 2f);
             }
-            turn = (HeliDirection - currentHeliDirection) * 100000;
+            float difference = HeliDirection - currentHeliDirection;
+            if (difference > Math.PI)
+            {
+                difference -= (float)(Math.PI * 2f);
+            }
+            else if (difference < -Math.PI)
+            {
+                difference += (float)(Math.PI * 2f);
+            }
+            turn = difference * 100000;
             // A cursor 200 pixels away gives 40000/4000 * MinThrust = 1000000 before the clamp in
             // Update.
             thrust = ((xx * xx) + (yy * yy)) / 4000f * MinThrust;
