@@ -32,23 +32,23 @@ namespace HeliChain
             
             // The engine sound loops; the others play once. A failed load gives -1, which every
             // method here ignores.
-            int heliSoundIndex = LoadSound("heli_flaps.wav",1);
-            Helicopter.EngineSoundIndex = heliSoundIndex;
+            int soundIndex = LoadSound("heli_flaps.wav", Al.AL_TRUE);
+            Helicopter.EngineSoundIndex = soundIndex;
             
-            heliSoundIndex = LoadSound("close.wav",0);
-            Helicopter.ClawCloseSoundIndex = heliSoundIndex;
+            soundIndex = LoadSound("close.wav", Al.AL_FALSE);
+            Helicopter.ClawCloseSoundIndex = soundIndex;
             
-            heliSoundIndex = LoadSound("open.wav",0);
-            Helicopter.ClawOpenSoundIndex = heliSoundIndex;
+            soundIndex = LoadSound("open.wav", Al.AL_FALSE);
+            Helicopter.ClawOpenSoundIndex = soundIndex;
 
-            heliSoundIndex = LoadSound("turbo.wav", 0);
-            Helicopter.TurboSoundIndex = heliSoundIndex;
+            soundIndex = LoadSound("turbo.wav", Al.AL_FALSE);
+            Helicopter.TurboSoundIndex = soundIndex;
 
-            heliSoundIndex = LoadSound("levelComplete.wav", 0);
-            Game1.LevelCompleteSoundIndex = heliSoundIndex;
+            soundIndex = LoadSound("levelComplete.wav", Al.AL_FALSE);
+            Game1.LevelCompleteSoundIndex = soundIndex;
             // Only the last sound's result decides success; earlier failures just leave their
             // index at -1.
-            if (heliSoundIndex == -1)
+            if (soundIndex == -1)
             {
                 return false;
             }
@@ -69,18 +69,18 @@ namespace HeliChain
             int index = buffer.Count - 1;
 
             #region load into openal
-            int temp;
-            int temp2;
+            int bufferId;
+            int sourceId;
 
             //create a buffer
 
-            Al.alGenBuffers(1, out temp);
+            Al.alGenBuffers(1, out bufferId);
 
             if (Al.alGetError() != Al.AL_NO_ERROR)
             {
                 return -1;
             }
-            buffer[index] = temp;
+            buffer[index] = bufferId;
             string validPath = Game1.GetValidPath(path);
             if (validPath == null) return -1;
 
@@ -94,13 +94,13 @@ namespace HeliChain
             }
 
             //fill it with the sound data
-            Al.alBufferData(temp, format, music, size, frequency);
+            Al.alBufferData(bufferId, format, music, size, frequency);
 
             //unload the wav file
             Alut.alutUnloadWAV(format, out music, size, frequency);
 
 
-            Al.alGenSources(1, out temp2);
+            Al.alGenSources(1, out sourceId);
 
 
             if (Al.alGetError() != Al.AL_NO_ERROR)
@@ -108,20 +108,20 @@ namespace HeliChain
                 return -1;
             }
 
-            Al.alSourcei(temp2, Al.AL_BUFFER, temp);
-            Al.alSourcef(temp2, Al.AL_PITCH, 1.0f);
+            Al.alSourcei(sourceId, Al.AL_BUFFER, bufferId);
+            Al.alSourcef(sourceId, Al.AL_PITCH, 1.0f);
             // All sounds start at half volume and normal pitch, centred at the listener.
-            Al.alSourcef(temp2, Al.AL_GAIN, 0.5f);
-            Al.alSourcefv(temp2, Al.AL_POSITION, sourcePosition);
-            Al.alSourcefv(temp2, Al.AL_VELOCITY, sourceVelocity);
-            Al.alSourcei(temp2, Al.AL_LOOPING, EnableLoop);
+            Al.alSourcef(sourceId, Al.AL_GAIN, 0.5f);
+            Al.alSourcefv(sourceId, Al.AL_POSITION, sourcePosition);
+            Al.alSourcefv(sourceId, Al.AL_VELOCITY, sourceVelocity);
+            Al.alSourcei(sourceId, Al.AL_LOOPING, EnableLoop);
 
 
             if (Al.alGetError() != Al.AL_NO_ERROR)
             {
                 return -1;
             }
-            source[index] = temp2;
+            source[index] = sourceId;
             #endregion
             return index;
         }
