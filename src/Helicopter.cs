@@ -71,7 +71,7 @@ namespace HeliChain
             {
                 // Height above water in game units: 300 units above WaterLevel reads as altitude
                 // 10.
-                return (HeliChain.Game1.WaterLevel - body.Position.Y) / 30f;
+                return (Game1.WaterLevel - body.Position.Y) / 30f;
             }
         }
 
@@ -128,14 +128,14 @@ namespace HeliChain
             if (turbo)
                 thrust = turboThrust;
             Vector2 newThrust = Vector2.Zero;
-            Double bodyRotationInRadians = Convert.ToDouble(body.Rotation);
+            double bodyRotationInRadians = body.Rotation;
             // Unit vector along the craft's down axis; it is negated below so thrust pushes along
             // the hull's up direction.
             newThrust.X = -(float)Math.Sin(bodyRotationInRadians);
             newThrust.Y = (float)Math.Cos(bodyRotationInRadians);
             // Above altitude 100, thrust falls off as 100/altitude: at altitude 200 only half the
             // thrust applies.
-            Single thrustXYreduction = 1.0f / Math.Max(1, Altitude*0.01f) * thrust;
+            float thrustXYreduction = 1.0f / Math.Max(1, Altitude*0.01f) * thrust;
             newThrust.X = newThrust.X * -thrustXYreduction;
             newThrust.Y = newThrust.Y * -thrustXYreduction;
             // The force acts 100 units above the body origin, so a tilted craft also gets a
@@ -145,7 +145,7 @@ namespace HeliChain
             // becomes 190000, then 235000.
             if (!throttleIsOn)
             {
-                Single diffHoverToActualThrust = HoverThrust - thrust;
+                float diffHoverToActualThrust = HoverThrust - thrust;
                 thrust += diffHoverToActualThrust * 0.5f;
             }
             // A toggle flips open and closed; holding the trigger across frames flips it every
@@ -304,32 +304,32 @@ namespace HeliChain
 
         private Vector2 MakeClaw(PhysicsSimulator physicsSimulator, Vector2 ClawPosition)
         {
-            float upperLegMass = 2.5f;
-            float upperLegFriction = 0f;
-            leftUpperLegBody = BodyFactory.Instance.CreateRectangleBody(PhysicEngine.Physics, upperLegSize.X, upperLegSize.Y, upperLegMass);
+            float legMass = 2.5f;
+            float legFriction = 0f;
+            leftUpperLegBody = BodyFactory.Instance.CreateRectangleBody(PhysicEngine.Physics, upperLegSize.X, upperLegSize.Y, legMass);
             leftUpperLegGeom = GeomFactory.Instance.CreateRectangleGeom(PhysicEngine.Physics, leftUpperLegBody, upperLegSize.X, upperLegSize.Y);
             // Legs start laid out horizontally outward from mount points 10 units either side; the
             // angle joints then pull them into shape.
             leftUpperLegBody.Position = ClawPosition - new Vector2(mountRadius, 0) - new Vector2(upperLegSize.X / 2, 0);
-            leftUpperLegGeom.FrictionCoefficient = upperLegFriction;
+            leftUpperLegGeom.FrictionCoefficient = legFriction;
             leftUpperLegGeom.CollisionGroup = collisionGroup;
 
-            leftLowerLegBody = BodyFactory.Instance.CreateRectangleBody(PhysicEngine.Physics, lowerLegSize.X, lowerLegSize.Y, upperLegMass);
+            leftLowerLegBody = BodyFactory.Instance.CreateRectangleBody(PhysicEngine.Physics, lowerLegSize.X, lowerLegSize.Y, legMass);
             leftLowerLegGeom = GeomFactory.Instance.CreateRectangleGeom(PhysicEngine.Physics, leftLowerLegBody, lowerLegSize.X, lowerLegSize.Y);
             leftLowerLegBody.Position = ClawPosition - new Vector2(mountRadius, 0) - new Vector2(upperLegSize.X, 0) - new Vector2(lowerLegSize.X / 2, 0);
-            leftLowerLegGeom.FrictionCoefficient = upperLegFriction;
+            leftLowerLegGeom.FrictionCoefficient = legFriction;
             leftLowerLegGeom.CollisionGroup = collisionGroup;
 
-            rightUpperLegBody = BodyFactory.Instance.CreateRectangleBody(PhysicEngine.Physics, upperLegSize.X, upperLegSize.Y, upperLegMass);
+            rightUpperLegBody = BodyFactory.Instance.CreateRectangleBody(PhysicEngine.Physics, upperLegSize.X, upperLegSize.Y, legMass);
             rightUpperLegGeom = GeomFactory.Instance.CreateRectangleGeom(PhysicEngine.Physics, rightUpperLegBody, upperLegSize.X, upperLegSize.Y);
             rightUpperLegBody.Position = ClawPosition + new Vector2(mountRadius, 0) + new Vector2(upperLegSize.X / 2, 0);
-            rightUpperLegGeom.FrictionCoefficient = upperLegFriction;
+            rightUpperLegGeom.FrictionCoefficient = legFriction;
             rightUpperLegGeom.CollisionGroup = collisionGroup;
 
-            rightLowerLegBody = BodyFactory.Instance.CreateRectangleBody(PhysicEngine.Physics, lowerLegSize.X, lowerLegSize.Y, upperLegMass);
+            rightLowerLegBody = BodyFactory.Instance.CreateRectangleBody(PhysicEngine.Physics, lowerLegSize.X, lowerLegSize.Y, legMass);
             rightLowerLegGeom = GeomFactory.Instance.CreateRectangleGeom(PhysicEngine.Physics, rightLowerLegBody, lowerLegSize.X, lowerLegSize.Y);
             rightLowerLegBody.Position = ClawPosition + new Vector2(mountRadius, 0) + new Vector2(upperLegSize.X, 0) + new Vector2(lowerLegSize.X / 2, 0);
-            rightLowerLegGeom.FrictionCoefficient = upperLegFriction;
+            rightLowerLegGeom.FrictionCoefficient = legFriction;
             rightLowerLegGeom.CollisionGroup = collisionGroup;
 
             // Each revolute joint sits at the shared edge of its two parts so the pieces hinge
@@ -365,9 +365,9 @@ namespace HeliChain
         internal void Turbo()
         {
             turbo = true;
-            if (!Sound.IsPlaying(HeliChain.Helicopter.TurboSoundIndex))
+            if (!Sound.IsPlaying(TurboSoundIndex))
             {
-                Sound.Play(HeliChain.Helicopter.TurboSoundIndex);
+                Sound.Play(TurboSoundIndex);
             }
         }
 
