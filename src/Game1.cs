@@ -5,7 +5,6 @@ using Tao.OpenGl;
 using Tao.Glfw;
 using System.Drawing.Imaging;
 using System.Drawing;
-using HeliChain;
 
 namespace HeliChain
 {
@@ -90,7 +89,7 @@ namespace HeliChain
             Glfw.glfwSwapInterval(0);
 
             // Enable texture mapping
-            Tao.OpenGl.Gl.glEnable(Gl.GL_TEXTURE_2D);
+            Gl.glEnable(Gl.GL_TEXTURE_2D);
 
             // Set background color to black
             Gl.glClearColor(0.0f, 0.0f, 0.0f, 0.0f);
@@ -231,7 +230,7 @@ namespace HeliChain
             {
                 heli.Throttle(1);
             }
-            if (Glfw.glfwGetKey((int)"X".ToCharArray()[0]) > 0)
+            if (Glfw.glfwGetKey('X') > 0)
             {
                 heli.Turbo();
             }
@@ -248,7 +247,7 @@ namespace HeliChain
             {
                 heli.Turn(-1, ElapsedFrameTime);
             }
-            if (Glfw.glfwGetKey("N".ToCharArray()[0]) > 0)
+            if (Glfw.glfwGetKey('N') > 0)
             {
                 LevelComplete();
             }
@@ -259,7 +258,7 @@ namespace HeliChain
             }
 
             // The claw toggles once per press, not every frame while Z is held.
-            if (Glfw.glfwGetKey("Z".ToCharArray()[0]) > 0)
+            if (Glfw.glfwGetKey('Z') > 0)
             {
                 if (!ClawButtonWasDown)
                 {
@@ -273,7 +272,7 @@ namespace HeliChain
             }
 
             // Holding R reloads the level every frame until released.
-            if (Glfw.glfwGetKey("R".ToCharArray()[0]) > 0)
+            if (Glfw.glfwGetKey('R') > 0)
             {
                 InitLevel(level);
             }
@@ -305,7 +304,7 @@ namespace HeliChain
             #endregion
             // Camera offset puts the helicopter at CameraCenter, 100 px above the screen middle.
             camera.X = CameraCenter.X - heli.body.Position.X;
-            camera.Y = (CameraCenter.Y - heli.body.Position.Y);
+            camera.Y = CameraCenter.Y - heli.body.Position.Y;
 
             // Screen Y grows downward, so a position greater than WaterLevel is under the water.
             if (heli.body.Position.Y > WaterLevel)
@@ -394,7 +393,7 @@ namespace HeliChain
             Gl.glColor3f(1, 1, 1);
             Gl.glEnable(Gl.GL_TEXTURE_2D);
             Gl.glBindTexture(Gl.GL_TEXTURE_2D, texture[0]);
-            float scale = (10.0f);
+            float scale = 10.0f;
             // Sky scrolls at a tenth of the camera speed. Example: camera.X = -4000 gives 400 %
             // 800 / 800 = 0.5, half a texture width; the texture wraps, so s may exceed 1.
             float s = -camera.X / scale % ScreenWidth / ScreenWidth;
@@ -455,7 +454,6 @@ namespace HeliChain
 
             title += " thrust " + Math.Round(heli.Thrust, 0) + " " + other + errorString;
             Glfw.glfwSetWindowTitle(title);
-            Vector2 statsPos = new Vector2(10, 10);
         }
         #endregion
 
@@ -578,11 +576,11 @@ namespace HeliChain
         static int CreateTexture(string FileName, PixelFormat pixelFormat, int SourceFormat, int DestFormat, bool Repeat)
         {
             // Load Texture
-            System.Drawing.Bitmap bitmap = LoadBMP(FileName);
+            Bitmap bitmap = LoadBMP(FileName);
             if (bitmap == null) return -1;
 
             System.Drawing.Rectangle rectangle = new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height);
-            System.Drawing.Imaging.BitmapData bitmapData = bitmap.LockBits(rectangle, ImageLockMode.ReadOnly, pixelFormat);
+            BitmapData bitmapData = bitmap.LockBits(rectangle, ImageLockMode.ReadOnly, pixelFormat);
             // Takes the slot before upload, so a missing file (-1 returned earlier) does not use
             // one and later textures shift into its slot.
             int index = textureCursor++;
