@@ -28,7 +28,6 @@ namespace HeliChain
             float h = float.Parse(bounds.Split(" ".ToCharArray())[1]);
             inputString = inputString.Substring(inputString.IndexOf("%%Note:") + 9);
             inputString = inputString.Substring(1, inputString.IndexOf("%%Trailer") - 4);
-            inputString.Trim();
             // The line break left at the start and blank lines give empty entries, which are dropped.
             string[] inputStringArray = inputString.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             PolygonShape polygon;

@@ -23,8 +23,8 @@ namespace HeliChain
         public void Draw(Vector2 Camera)
         {
             // Parallaxe
-            float cameraX = Camera.X * (Z);
-            float cameraY = Camera.Y * (Z);
+            float cameraX = Camera.X * Z;
+            float cameraY = Camera.Y * Z;
             Gl.glColor3f(1, 1, 1);
             Gl.glEnable(Gl.GL_TEXTURE_2D);
             Gl.glEnable(Gl.GL_BLEND);

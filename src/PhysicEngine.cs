@@ -38,7 +38,7 @@ namespace HeliChain
         public static void Reset()
         {
             // Gravity is +300 on Y, so positive Y points down the screen.
-            physics = new FarseerGames.FarseerPhysics.PhysicsSimulator(new FarseerGames.FarseerPhysics.Mathematics.Vector2(0, 300));
+            physics = new PhysicsSimulator(new Vector2(0, 300));
             physics.FrictionType = FrictionType.Minimum;
             physics.Iterations = 10;
             // Overlap of up to 2 units between geoms is tolerated before the solver pushes them

@@ -1,7 +1,7 @@
 namespace HeliChain
 {
     /// <summary>
-    /// Uses integer pixels; Bottom and Right are exclusive of nothing, just Y+Height and X+Width.
+    /// Uses integer pixels; Bottom and Right are simply Y+Height and X+Width.
     /// </summary>
     public class Rectangle
     {

@@ -16,7 +16,7 @@ namespace HeliChain
     {
         public Body body = null;
         public Vector2 origin = Vector2.Zero;
-        public FarseerGames.FarseerPhysics.Collisions.Geom geometry;
+        public Geom geometry;
         public Goal goal = null;
 
         /// <summary>
@@ -67,13 +67,13 @@ namespace HeliChain
         /// Vertices are shifted by the camera offset, so camera holds the negated view position
         /// rather than the view centre.
         /// </summary>
-        public static void DrawPolygon(FarseerGames.FarseerPhysics.Collisions.Geom geometry, Vector2 camera)
+        public static void DrawPolygon(Geom geometry, Vector2 camera)
         {
             Gl.glBegin(Gl.GL_POLYGON);
             Vector2 temp;
             for (int i = 0; i < geometry.WorldVertices.Count; i++)
             {
-                temp = camera + (geometry.WorldVertices[i]);
+                temp = camera + geometry.WorldVertices[i];
                 Gl.glVertex2f(temp.X, temp.Y);
             }
             Gl.glEnd();
@@ -83,7 +83,7 @@ namespace HeliChain
         /// Draws edges between neighbours, then closes the outline from the last vertex back to the
         /// first.
         /// </summary>
-        public static void DrawGeometry(FarseerGames.FarseerPhysics.Collisions.Geom geometry, Vector2 camera)
+        public static void DrawGeometry(Geom geometry, Vector2 camera)
         {
             for (int i = 0; i < geometry.WorldVertices.Count - 1; i++)
             {
