@@ -56,14 +56,14 @@ namespace HeliChain.Tests
         {
             string path = Path.GetTempFileName();
             string lf = "%!PS-Adobe-3.0\n%%BoundingBox: 0 0 300 150\n%%Note:\n%%\n0 0\n280 100.5\n280 0\n%\n%%Trailer\n";
+            string crlf = lf.Replace("100.5\n", "100.5\n\n").Replace("\n", "\r\n");
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             try
             {
-                foreach (string name in new[] { "en-US", "de-DE", "crlf" })
+                foreach (var (name, text) in new[] { ("en-US", lf), ("de-DE", lf), ("de-DE", crlf) })
                 {
-                    File.WriteAllText(path, name == "crlf" ? lf.Replace("100.5\n", "100.5\n\n").Replace("\n", "\r\n") : lf);
-                    if (name != "crlf")
-                        Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+                    File.WriteAllText(path, text);
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
                     PolygonShape hull = AiFileLoader.Load(path);
 
                     Assert.Equal(3, hull.vertices.Length);
